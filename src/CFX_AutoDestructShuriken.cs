@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoDestructShuriken : MonoBehaviour
+{
+    public bool OnlyDeactivate;
+
+    void OnEnable()
+    {
+        StartCoroutine("CheckIfAlive");
+    }
+
+    IEnumerator CheckIfAlive ()
+    {
+        while(true) {
+            // Polls every half-second. IsAlive(true) also counts child systems.
+            yield return new WaitForSeconds(0.5f);
+
+            if(!GetComponent<ParticleSystem>().IsAlive(true)) {
+                if(OnlyDeactivate) {
+                    gameObject.SetActive(false);
+                }
+                else
+                    Destroy(gameObject);
+                // Ends the loop. OnEnable starts it again if the object is reactivated.
+                break;
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using GameBundleManager;
+
+namespace InAppManager
+{
+	/// <summary>
+	/// Every method here has an empty body, so calling any of them does nothing.
+	/// </summary>
+	public class Offerwall
+	{
+		public void TNK()
+		{
+
+		}
+
+		public void AdPopCorn()
+		{
+		}
+		
+		public void TabJoy()
+		{
+		}
+		
+		public void NAS()
+		{
+		}
+		
+		public void Video()
+		{
+		}
+	}
+}

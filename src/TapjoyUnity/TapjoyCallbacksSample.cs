@@ -1,0 +1,13 @@
+namespace TapjoyUnity
+{
+	public class TapjoyCallbacksSample : TapjoyRuntimeCallbacks
+	{
+		/// <summary>
+		/// Sample override that supplies no user ID.
+		/// </summary>
+		public override string GetFyberUserId()
+		{
+			return string.Empty;
+		}
+	}
+}
