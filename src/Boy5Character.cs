@@ -250,7 +250,7 @@ public class Boy5Character : Character
                 bundle = GameBundleManager.BundleLogic.getAssetBundle(GameBundleManager.BundleName.character);
             }
             Object res = bundle.LoadAsset<Object>("SpecialPoseMap5.xml");
-            List<SpPoseImgTable> lst = XmlParser.Read<SpPoseImgTable>(((TextAsset)res).text);
+            List<SpPoseImgTable> lst = XmlParser.Read<SpPoseImgTable>(((TextAsset)res).text, false, false, true);
             for (int i = 0; i < lst.Count; i++)
             {
                 SpPoseTable.Add(lst[i].NmPose, lst[i].SpPose);

@@ -67,7 +67,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager>
     }
 
     public void OkCancelPopOpen(string mes, string caution, string okText, string cancelText, EventDelegate.Callback okDel,
-                                EventDelegate.Callback cancelDel, bool goldBar = false, bool isWait = false)
+                                EventDelegate.Callback cancelDel = null, bool goldBar = false, bool isWait = false)
     {
         var popup = (OkCancelPopUp)Instantiate(Resources.Load<OkCancelPopUp>("PopUp/OkCancelPopUp"));
         popup.transform.parent = transform;
@@ -222,7 +222,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager>
         nowpop = popup;
         BCSceneManager.Instance.CurrentScene().scene.GetComponent<BCScene>().AddWaitLayer(popup);
     }
-    public void DateMinicutBtnPopUpOpen(string imageName, EventDelegate.Callback OnEnd)
+    public void DateMinicutBtnPopUpOpen(string imageName, EventDelegate.Callback OnEnd = null)
     {
         // This type is set up through setIllustBtnPopUpPopUp, the same setter name IllustBtnPopUp
         // uses.
@@ -368,7 +368,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager>
     /// off and the pop-up is always shown at once, never queued.
     /// </summary>
     public void EndingCheckPopUpOpen(string mes, string caution, string okText, string cancelText, EventDelegate.Callback okDel,
-                                EventDelegate.Callback cancelDel)
+                                EventDelegate.Callback cancelDel = null)
     {
         var popup = (OkCancelPopUp)Instantiate(Resources.Load<OkCancelPopUp>("PopUp/EndingCheckPopUp"));
         popup.transform.parent = transform;

@@ -56,7 +56,7 @@ public class StoryCoverManager : BCScene
             BgImg = _BgImgPath;
             OnCoverTouch = _OnCoverTouch;
         }
-        public StoryCoverData(CoverType _type,string StoryFileName,EventDelegate.Callback _OnCoverTouch)
+        public StoryCoverData(CoverType _type,string StoryFileName,EventDelegate.Callback _OnCoverTouch = null)
         {
             type = _type;
             OnCoverTouch = _OnCoverTouch;

@@ -42,7 +42,7 @@ public class baseManager : MonoBehaviour
 	private void Start()
 	{
 		Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(720f, 1280f), SystemLanguage.Korean);
-		Singleton<MasterPopUpManager>.Instance.setTopUI(bPair: false, bGold: false, bCash: false, bLife: false);
+		Singleton<MasterPopUpManager>.Instance.setTopUI(false, false, false, false);
 		if (!Day7AdPlugin.AndroidInterface.checkPermission())
 		{
 			BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_PUSH, SceneList.PermissionScene.ToString());
