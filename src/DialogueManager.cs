@@ -228,9 +228,8 @@ public class DialogueManager : MonoBehaviour
             case DIRECT.choice:
                 dialogueLock = true;
 
-                // maxNum holds the index of the last entry that is larger than the running value.
-                // It is compared against lPoints[hap], not against the largest point seen so far.
-                // Example: points 5,10,3 give index 2.
+                // maxNum holds the index of the entry with the most points; the first one wins a tie.
+                // Example: points 5,10,3 give index 1.
                 int maxNum = 0;
                 int[] lPoints = { int.Parse(Dialogue[dIdx].Ment_Detail_1),
                                 int.Parse(Dialogue[dIdx].Ment_Detail_2),
@@ -238,7 +237,7 @@ public class DialogueManager : MonoBehaviour
 
                 for (int hap = 0; hap < lPoints.Length; hap++)
                 {
-                    if (lPoints[hap] > maxNum)
+                    if (lPoints[hap] > lPoints[maxNum])
                         maxNum = hap;
                 }
 
