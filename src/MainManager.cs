@@ -168,7 +168,7 @@ public class MainManager : BCScene {
 	
 	void Start() {
 		if(Day7ADLib.Instance.isInitSuccess) {
-			Day7ADLib.Instance.ShowADFront(Day7ADLib.AniType.none);
+			Day7ADLib.Instance.ShowADFront(Day7ADLib.AniType.none, ClosedAdFrontDel);
 			Day7ADLib.Instance.ShowADMainIcon();
 		}
 		eventTimeCheck();

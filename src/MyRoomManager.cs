@@ -139,6 +139,7 @@ public class MyRoomManager : BCScene
                         {
                             OnStart += packageCheck;
                             OnStart += midAdCheck;
+                            OnStart += reviewCheck;
 
                             Singleton<DataTable>.Instance.Episode += 1;
                             if (Singleton<DataTable>.Instance.Episode > 20)
@@ -295,7 +296,7 @@ public class MyRoomManager : BCScene
                 //골드와 시간 저장
                 Singleton<DataTable>.Instance.LastTime = Singleton<TimeManager>.Instance.Now;
 
-                Singleton<MasterPopUpManager>.Instance.RewardGoldPopUpOpen("하루 한 번 출석보상", "축하합니다!", 120, null, ignoreActive:true);
+                Singleton<MasterPopUpManager>.Instance.RewardGoldPopUpOpen("하루 한 번 출석보상", "축하합니다!", 120, null, isWait:true);
             }
         }
         else {
