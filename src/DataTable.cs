@@ -25,6 +25,8 @@ public class DataTable : Singleton<DataTable>
     /// </summary>
     public static readonly int[] EndingConditionP = { 560, 150, 350, 450, 230 };
     public static int hisRoomBoyIdx = 0;
+    public enum Comp_Idx { COMP_1, COMP_3, COMP_245 }   // competitions of boy 1, boy 3, boys 2/4/5
+    public enum DateType { Normal, Special, Choice }    // rows of IsDateLikeCheck
     private const int AlbumPageCount = 5;
     /// <summary>
     /// Column count of AlbumUnLock follows the enum size, so adding or reordering enum values
