@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The scene stack. Only the top scene is loaded; the scenes below wait on the stack by name and
-/// are loaded again when the scenes above them are popped. Changes run one after another: each
-/// raises SceneChageStart, waits sceneChageStartDelay, swaps the scenes, hands the data to the new
-/// scene and raises SceneChageEnd.
+/// The scene stack. Each scene is loaded on top of the ones below, which stay loaded until the
+/// scenes above them are popped. Changes run one after another: each raises SceneChageStart, waits
+/// sceneChageStartDelay, unloads and loads, hands the data to the new scene and raises
+/// SceneChageEnd.
 /// </summary>
 public class BCSceneManager : MonoBehaviour
 {
@@ -91,21 +91,18 @@ public class BCSceneManager : MonoBehaviour
 
 	IEnumerator Change(ACTION action, string name, string anchor, Dictionary<string, object> data)
 	{
-		List<string> names = stack.ConvertAll(info => info.name);
+		int keep = stack.Count;
 		if (action == ACTION.ACTION_POP || action == ACTION.ACTION_REPLACE)
 		{
-			names.RemoveAt(names.Count - 1);
+			keep--;
 		}
-		string until = action == ACTION.ACTION_INSERT ? anchor : action == ACTION.ACTION_POPFORNAME ? name : null;
-		while (until != null && names.Count > 0 && names[names.Count - 1] != until)
+		else if (action == ACTION.ACTION_INSERT || action == ACTION.ACTION_POPFORNAME)
 		{
-			names.RemoveAt(names.Count - 1);
+			string until = action == ACTION.ACTION_INSERT ? anchor : name;
+			keep = stack.FindLastIndex(info => info.name == until) + 1;
 		}
-		if (action == ACTION.ACTION_PUSH || action == ACTION.ACTION_REPLACE || action == ACTION.ACTION_INSERT)
-		{
-			names.Add(name);
-		}
-		string target = names.Count > 0 ? names[names.Count - 1] : null;
+		bool load = action == ACTION.ACTION_PUSH || action == ACTION.ACTION_REPLACE || action == ACTION.ACTION_INSERT;
+		string target = load ? name : keep > 0 ? stack[keep - 1].name : null;
 
 		if (SceneChageStart != null)
 		{
@@ -113,20 +110,21 @@ public class BCSceneManager : MonoBehaviour
 		}
 		yield return new WaitForSeconds(sceneChageStartDelay);
 
-		if (CurrentScene().scene != null)
+		while (stack.Count > keep)
 		{
-			SceneManager.UnloadSceneAsync(CurrentScene().name);
+			SceneManager.UnloadSceneAsync(stack[stack.Count - 1].name);
+			stack.RemoveAt(stack.Count - 1);
 		}
-		stack = names.ConvertAll(n => new SceneInfo { name = n });
-		if (target != null)
+		if (load)
 		{
-			SceneManager.LoadScene(target, LoadSceneMode.Additive);
-			yield return null;
-			foreach (GameObject root in SceneManager.GetSceneByName(target).GetRootGameObjects())
+			SceneInfo info = new SceneInfo { name = name };
+			stack.Add(info);
+			SceneManager.LoadScene(name, LoadSceneMode.Additive);
+			foreach (GameObject root in SceneManager.GetSceneByName(name).GetRootGameObjects())
 			{
 				if (root.GetComponent<BCScene>() != null)
 				{
-					CurrentScene().scene = root;
+					info.scene = root;
 					root.GetComponent<BCScene>().StartWithData(data);
 				}
 			}

@@ -25,7 +25,7 @@ public class InsertNamePopUp : BCLayer {
     private void close()
     {
         base.EndLayer();
-        BCSceneManager.Instance.CurrentScene().scene.GetComponent<MainManager>().StartGame();
+        ((MainManager)FindObjectOfType(typeof(MainManager))).StartGame();
         Destroy(this.gameObject);
     }
 
