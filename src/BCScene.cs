@@ -4,13 +4,13 @@ using System.Linq;
 
 /// <summary>
 /// The root of a scene. Holds the open layers and the queue of layers that wait for the previous
-/// queued one to close.
+/// queued one of their group to close.
 /// </summary>
 public class BCScene : MonoBehaviour
 {
 	List<BCLayer> layers = new List<BCLayer>();
 	List<BCLayer> waitLayers = new List<BCLayer>();
-	BCLayer waitOpen;
+	List<BCLayer> waitOpen = new List<BCLayer>();
 
 	public void AddLayer(BCLayer layer)
 	{
@@ -30,9 +30,8 @@ public class BCScene : MonoBehaviour
 	{
 		layers.Remove(layer);
 		waitLayers.Remove(layer);
-		if (layer == waitOpen)
+		if (waitOpen.Remove(layer))
 		{
-			waitOpen = null;
 			nextWaitLayer();
 		}
 	}
@@ -58,7 +57,7 @@ public class BCScene : MonoBehaviour
 		}
 		layers.Clear();
 		waitLayers.Clear();
-		waitOpen = null;
+		waitOpen.Clear();
 	}
 
 	/// <summary>
@@ -80,13 +79,15 @@ public class BCScene : MonoBehaviour
 
 	void nextWaitLayer()
 	{
-		if (waitOpen != null || waitLayers.Count == 0)
+		BCLayer next = waitLayers.FirstOrDefault(wait => !waitOpen.Exists(open => open != null && open.groupId == wait.groupId));
+		if (next == null)
 		{
 			return;
 		}
-		waitOpen = waitLayers[0];
-		waitLayers.RemoveAt(0);
-		layers.Add(waitOpen);
-		waitOpen.StartLayer();
+		waitLayers.Remove(next);
+		waitOpen.Add(next);
+		layers.Add(next);
+		next.StartLayer();
+		nextWaitLayer();
 	}
 }
