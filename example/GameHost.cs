@@ -28,7 +28,7 @@ public static class GameHost
         Engine.RegisterScene("Main", typeof(MainManager));
         // Its pop-ups (download failure, name entry) need a BCScene on the root.
         Engine.RegisterScene("Resource", typeof(GameBundleManager), typeof(BCScene));
-        Engine.RegisterScene("MyRoom", typeof(MyRoomManager));
+        Engine.RegisterScene("MyRoom", typeof(MyRoomManager), typeof(TimeEventRewardManager));
         Engine.RegisterScene("Story", typeof(StoryManager), typeof(DialogueManager), typeof(StoryObject));
         Engine.RegisterScene("StoryCover", typeof(StoryCoverManager));
         Engine.RegisterScene("Competition", typeof(CompetitionManager));
@@ -177,6 +177,12 @@ public static class GameHost
         Engine.Setup<LikeCheckPopUp>(p => p.likeLabel = Parts<UILabel>(p, "likeLabel", DataTable.EndingConditionP.Length));
         Engine.Setup<SpecialEventPopUp>(p => p.marks = Objects(p, "mark", 3));
         Engine.Setup<SNSImageShare>(s => s.rewardLabel = Parts<UILabel>(s, "rewardLabel", 1));
+        // The share card's screenshot camera; its collider gives the capture size.
+        Engine.Setup<screenShot>(s =>
+        {
+            s.gameObject.AddComponent<BoxCollider>();
+            s.gameObject.AddComponent<Camera>();
+        });
         Engine.Setup<ShareManager>(s =>
         {
             s.goBtns = Parts<UILabel>(s, "goBtn", 4).Select(l => l.gameObject).ToArray();

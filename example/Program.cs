@@ -7,7 +7,7 @@ using UnityEngine;
 // The start: plays Unity's part for the game's scripts. Commands come from standard input, one a
 // line: "Type.Method [args]", "set Type.field text", "wait SECONDS", "show", "quit".
 GameServer.Start();
-Engine.PrefsFolder = Path.GetFullPath(Path.Combine("example", "save"));
+Engine.PrefsFolder = Environment.GetEnvironmentVariable("GAME_PREFS") ?? Path.GetFullPath(Path.Combine("example", "save"));
 GameHost.Register();
 GameHost.BuildBase();
 GameHost.Settle();
