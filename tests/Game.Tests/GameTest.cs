@@ -22,6 +22,12 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Engine.PrefsFolder = prefs;
+        Restart();
+    }
+
+    /// <summary>A new start of the game on the same save folder.</summary>
+    protected static void Restart()
+    {
         Engine.Reset();
         GameServer.Stop();
         FreshStart.Restore();
@@ -89,6 +95,22 @@ public abstract class GameTest : IDisposable
         GameHost.Settle();
     }
 
+    /// <summary>Closes the current scene's pop-ups from the top, queued ones included; returns them in order.</summary>
+    protected static string CloseAll()
+    {
+        List<string> closed = new List<string>();
+        GameObject root = BCSceneManager.Instance.CurrentScene().scene;
+        List<BCLayer> layers = (List<BCLayer>)typeof(BCScene).GetField("layers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root.GetComponent<BCScene>());
+        for (BCLayer top; BCSceneManager.Instance.CurrentScene().scene == root && (top = layers.LastOrDefault(l => l != null)) != null && closed.Count < 9; )
+        {
+            closed.Add(top.GetType().Name);
+            top.EndLayer();
+            top.gameObject.SendMessage("OnCloseAniEnd");
+            GameHost.Settle();
+        }
+        return string.Join(", ", closed);
+    }
+
     /// <summary>The bundles downloaded from the loopback server, as the Resource scene does.</summary>
     protected static void Download()
     {
@@ -139,7 +161,7 @@ static class FreshStart
         Assembly[] ours = { typeof(DataTable).Assembly, typeof(GameHost).Assembly, typeof(AudioController).Assembly };
         foreach (Type type in ours.SelectMany(a => a.GetTypes()))
         {
-            if (type.ContainsGenericParameters || (type.Namespace ?? "").StartsWith("UnityEngine") || type == typeof(GameServer) || type.IsDefined(typeof(CompilerGeneratedAttribute)))
+            if (type.ContainsGenericParameters || type == typeof(Engine) || type == typeof(PlayerPrefs) || type == typeof(GameServer) || type == typeof(GameHost) || type.IsDefined(typeof(CompilerGeneratedAttribute)))
             {
                 continue;
             }
