@@ -37,7 +37,8 @@ namespace UnityEngine.SceneManagement
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
+        // The active scene is the host's base scene, which never changes.
+        public static event UnityAction<Scene, Scene> activeSceneChanged { add { } remove { } }
 
         public static int sceneCount { get { return Engine.scenes.Count; } }
         public static Scene GetActiveScene() { return new Scene(); }
