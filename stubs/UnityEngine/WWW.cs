@@ -15,7 +15,6 @@ namespace UnityEngine
         public string text { get; private set; }
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return true; } }
         public AssetBundle assetBundle { get; private set; }
 
         WWW() { }
