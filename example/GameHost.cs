@@ -285,16 +285,31 @@ public static class GameHost
     }
 
     /// <summary>
+    /// The scene stack's names, bottom first.
+    /// </summary>
+    public static string Scenes()
+    {
+        IEnumerable stack = (IEnumerable)typeof(BCSceneManager).GetField("stack", Members).GetValue(BCSceneManager.Instance);
+        return string.Join(" > ", stack.Cast<BCSceneManager.SceneInfo>().Select(i => i.name));
+    }
+
+    /// <summary>
+    /// The open layers of the current scene, oldest first; none while it loads.
+    /// </summary>
+    public static List<BCLayer> Layers()
+    {
+        GameObject root = BCSceneManager.Instance.CurrentScene().scene;
+        return root == null ? new List<BCLayer>() : (List<BCLayer>)typeof(BCScene).GetField("layers", Members).GetValue(root.GetComponent<BCScene>());
+    }
+
+    /// <summary>
     /// The scene stack, the open layers of the current scene, the gold and every active label.
     /// </summary>
     public static string Show()
     {
         StringBuilder s = new StringBuilder();
-        IEnumerable stack = (IEnumerable)typeof(BCSceneManager).GetField("stack", Members).GetValue(BCSceneManager.Instance);
-        s.AppendLine("scenes: " + string.Join(" > ", stack.Cast<BCSceneManager.SceneInfo>().Select(i => i.name)));
-        GameObject root = BCSceneManager.Instance.CurrentScene().scene;
-        IEnumerable layers = root == null ? new BCLayer[0] : (IEnumerable)typeof(BCScene).GetField("layers", Members).GetValue(root.GetComponent<BCScene>());
-        s.AppendLine("layers: " + string.Join(", ", layers.Cast<BCLayer>().Where(l => l != null).Select(l => l.GetType().Name)));
+        s.AppendLine("scenes: " + Scenes());
+        s.AppendLine("layers: " + string.Join(", ", Layers().Where(l => l != null).Select(l => l.GetType().Name)));
         s.AppendLine("gold: " + Singleton<DataTable>.Instance.Gold);
         foreach (UILabel label in Roots().SelectMany(g => g.GetComponentsInChildren<UILabel>()))
         {

@@ -61,24 +61,12 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>The scene stack, bottom first.</summary>
-    protected static string Scenes
-    {
-        get
-        {
-            IEnumerable stack = (IEnumerable)typeof(BCSceneManager).GetField("stack", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(BCSceneManager.Instance);
-            return string.Join(" > ", stack.Cast<BCSceneManager.SceneInfo>().Select(i => i.name));
-        }
-    }
+    protected static string Scenes { get { return GameHost.Scenes(); } }
 
     /// <summary>The open layers of the current scene, by type, oldest first.</summary>
     protected static string Layers
     {
-        get
-        {
-            BCScene scene = BCSceneManager.Instance.CurrentScene().scene.GetComponent<BCScene>();
-            IEnumerable layers = (IEnumerable)typeof(BCScene).GetField("layers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
-            return string.Join(", ", layers.Cast<BCLayer>().Where(l => l != null).Select(l => l.GetType().Name));
-        }
+        get { return string.Join(", ", GameHost.Layers().Where(l => l != null).Select(l => l.GetType().Name)); }
     }
 
     protected static T Live<T>() where T : UnityEngine.Object
@@ -100,7 +88,7 @@ public abstract class GameTest : IDisposable
     {
         List<string> closed = new List<string>();
         GameObject root = BCSceneManager.Instance.CurrentScene().scene;
-        List<BCLayer> layers = (List<BCLayer>)typeof(BCScene).GetField("layers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(root.GetComponent<BCScene>());
+        List<BCLayer> layers = GameHost.Layers();
         for (BCLayer top; BCSceneManager.Instance.CurrentScene().scene == root && (top = layers.LastOrDefault(l => l != null)) != null && closed.Count < 9; )
         {
             closed.Add(top.GetType().Name);

@@ -23,6 +23,16 @@ public class RoomTests : GameTest
         Tap("DialogueManager", "nextDialogue");
     }
 
+    /// <summary>The ending button's tap, OK on its question, then the ending's line.</summary>
+    static void PlayEnding(EndingManager ending, int button)
+    {
+        EventDelegate.Execute(ending.endingBtns[button].onClick);
+        GameHost.Settle();
+        Tap("EndingSelectPopUp", "okBtnClick");
+        Tap("EndingSelectPopUp", "OnCloseAniEnd");
+        Tap("DialogueManager", "nextDialogue");
+    }
+
     static bool[] Active(IEnumerable<Component> cs)
     {
         return cs.Select(c => c.gameObject.activeSelf).ToArray();
@@ -154,11 +164,7 @@ public class RoomTests : GameTest
         EndingManager ending = Live<EndingManager>();
         Assert.Equal(new[] { false, true, false, false, false, true }, Active(ending.endingBtns));
 
-        EventDelegate.Execute(ending.endingBtns[1].onClick);
-        GameHost.Settle();
-        Tap("EndingSelectPopUp", "okBtnClick");
-        Tap("EndingSelectPopUp", "OnCloseAniEnd");
-        Tap("DialogueManager", "nextDialogue");
+        PlayEnding(ending, 1);
 
         Assert.True(Data.ReadXmlList.ContainsItem(Ending + "happyending_kangahun"));
         Assert.Equal("ProposePopUp, IllustBtnPopUp, SpinOffPopUp", CloseAll());
@@ -185,11 +191,7 @@ public class RoomTests : GameTest
 
         EndingManager ending = Live<EndingManager>();
         Assert.Equal(new[] { false, true, false, false, false, true }, Active(ending.endingBtns));
-        EventDelegate.Execute(ending.endingBtns[5].onClick);
-        GameHost.Settle();
-        Tap("EndingSelectPopUp", "okBtnClick");
-        Tap("EndingSelectPopUp", "OnCloseAniEnd");
-        Tap("DialogueManager", "nextDialogue");
+        PlayEnding(ending, 5);
 
         Assert.True(Data.ReadXmlList.ContainsItem(Ending + "normalending"));
         Assert.Equal("IllustBtnPopUp", CloseAll());
