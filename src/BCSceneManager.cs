@@ -5,10 +5,10 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The scene stack. Each scene is loaded on top of the ones below, which stay loaded until the
-/// scenes above them are popped. Changes run one after another: each raises SceneChageStart, waits
-/// sceneChageStartDelay, unloads and loads, hands the data to the new scene and raises
-/// SceneChageEnd.
+/// The scene stack. Only the top scene is loaded; the scenes below wait on the stack by name and
+/// are loaded again, with a fresh Awake and Start and no data, when the scenes above them are
+/// popped. Changes run one after another: each raises SceneChageStart, waits sceneChageStartDelay,
+/// unloads the top scene, loads the new top, hands it the data and raises SceneChageEnd.
 /// </summary>
 public class BCSceneManager : MonoBehaviour
 {
@@ -110,21 +110,24 @@ public class BCSceneManager : MonoBehaviour
 		}
 		yield return new WaitForSeconds(sceneChageStartDelay);
 
-		while (stack.Count > keep)
+		if (stack.Count > 0)
 		{
-			SceneManager.UnloadSceneAsync(stack[stack.Count - 1].name);
-			stack.RemoveAt(stack.Count - 1);
+			SceneManager.UnloadSceneAsync(CurrentScene().name);
+			CurrentScene().scene = null;
 		}
+		stack.RemoveRange(keep, stack.Count - keep);
 		if (load)
 		{
-			SceneInfo info = new SceneInfo { name = name };
-			stack.Add(info);
-			SceneManager.LoadScene(name, LoadSceneMode.Additive);
-			foreach (GameObject root in SceneManager.GetSceneByName(name).GetRootGameObjects())
+			stack.Add(new SceneInfo { name = name });
+		}
+		if (target != null)
+		{
+			SceneManager.LoadScene(target, LoadSceneMode.Additive);
+			foreach (GameObject root in SceneManager.GetSceneByName(target).GetRootGameObjects())
 			{
 				if (root.GetComponent<BCScene>() != null)
 				{
-					info.scene = root;
+					CurrentScene().scene = root;
 					root.GetComponent<BCScene>().StartWithData(data);
 				}
 			}

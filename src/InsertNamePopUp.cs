@@ -25,7 +25,7 @@ public class InsertNamePopUp : BCLayer {
     private void close()
     {
         base.EndLayer();
-        ((MainManager)FindObjectOfType(typeof(MainManager))).StartGame();
+        MainManager.StartGame();
         Destroy(this.gameObject);
     }
 

@@ -17,7 +17,7 @@ public class MainManager : BCScene {
 	/// New users without both names get the name popup first; otherwise the scene is chosen from
 	/// the ending progress.
 	/// </summary>
-	public void StartGame() {
+	public static void StartGame() {
 		if(Singleton<DataTable>.Instance.IsNewGame) {
 			if(Singleton<DataTable>.Instance.LastName == string.Empty || Singleton<DataTable>.Instance.UserName == string.Empty) {
 				Singleton<MasterPopUpManager>.Instance.InsertNamePopUpOpen();

@@ -8,12 +8,12 @@ public class RoomTests : GameTest
 {
     const string Ending = "StoryScene/xml/Ending/";
 
-    /// <summary>Back to the title with the back key, then start again: the room loads anew.</summary>
+    /// <summary>To the album and back with the back key: the room loads anew.</summary>
     static void ReloadRoom()
     {
         CloseAll();
+        Tap("MyRoomManager", "GoRecordBtnClicked");
         Tap("baseManager", "backPress");
-        Tap("MainManager", "StartBtnClicked");
     }
 
     static void PlayEpisode()
@@ -232,14 +232,16 @@ public class RoomTests : GameTest
     }
 
     [Fact]
-    public void After_the_episode_bringing_episode_three_the_next_room_start_asks_for_a_review_once()
+    public void The_return_from_the_episode_bringing_episode_three_asks_for_a_review_once()
     {
         Data.Episode = 2;
         ToMyRoom();
         CloseAll();
         PlayEpisode();
 
-        ReloadRoom();
+        // The return starts the room again: its top bar, its music and the checks queued for it.
+        Assert.True(PopUps.GoldBar.activeSelf);
+        Assert.Equal("bgm_myroom", AudioController.GetCurrentMusic().audioID);
         Close<PackagePopUp>();
         Close<PackagePopUp>();
         Assert.Equal("ReviewPopUp", Layers);
@@ -260,8 +262,6 @@ public class RoomTests : GameTest
         ToMyRoom();
         CloseAll();
         PlayEpisode();
-
-        ReloadRoom();
 
         Assert.Equal(9, Data.Episode);
         Assert.Equal("PackagePopUp, PackagePopUp", CloseAll());

@@ -6,6 +6,14 @@ using Xunit;
 
 public class StartTests : GameTest
 {
+    /// <summary>Back to the title, which loads anew, then its start button.</summary>
+    static void BackToTitleAndStart()
+    {
+        BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_POPFORNAME, SceneList.Main.ToString());
+        GameHost.Settle();
+        Tap("MainManager", "StartBtnClicked");
+    }
+
     [Fact]
     public void Consent_asks_for_the_permission_ticks_the_start_button_opens_the_privacy_page_and_goes_to_the_intro()
     {
@@ -84,14 +92,14 @@ public class StartTests : GameTest
         Assert.Equal("Main > Prologue", Scenes);
 
         Data.IsNewGame = false;
-        Tap("MainManager", "StartBtnClicked");
+        BackToTitleAndStart();
         Assert.Equal("Main > MyRoom", Scenes);
         Data.EndingState = MyRoomManager.EndingState.Select;
-        Tap("MainManager", "StartBtnClicked");
+        BackToTitleAndStart();
         Assert.Equal("Main > Ending", Scenes);
         Data.EndingState = MyRoomManager.EndingState.Result;
         Data.EndingSelect = 5;
-        Tap("MainManager", "StartBtnClicked");
+        BackToTitleAndStart();
         Assert.Equal("Main > Story", Scenes);
         Assert.EndsWith("normalending", DataTable.StoryXmlPath);
     }
@@ -128,6 +136,13 @@ public class StartTests : GameTest
         Assert.Equal("적용중...", Live<GameBundleManager>().progressLabel.text);
         Assert.True(new GameBundleManager.BundleLogic().CacheCheck());
         Assert.Equal("InsertNamePopUp", Layers);
+
+        // The title is not loaded under the download scene; the names still lead to the prologue.
+        GameHost.Set("InsertNamePopUp", "lastNameInput", "김");
+        GameHost.Set("InsertNamePopUp", "userNameInput", "하나");
+        Tap("InsertNamePopUp", "okBtnClick");
+        Tap("InsertNamePopUp", "OnCloseAniEnd");
+        Assert.Equal("Main > Prologue", Scenes);
     }
 
     [Fact]
