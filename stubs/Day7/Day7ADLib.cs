@@ -1,5 +1,6 @@
-// Stand-in for the Day7 ad SDK (Day7ADLib, Day7AdPlugin.AndroidInterface): init succeeds at once, no ad is shown.
+// Stand-in for the Day7 ad SDK (Day7ADLib, Day7AdPlugin.AndroidInterface): init succeeds at once, no ad is shown, the front ad closes on the next frame.
 using System;
+using System.Collections;
 using System.IO;
 using UnityEngine;
 
@@ -24,12 +25,22 @@ public class Day7ADLib
         return true;
     }
 
-    // The front ad closes at once; onClose runs then.
+    // The front ad is closed on the next frame, as a player closes it; onClose runs then.
     public void ShowADFront(AniType aniType, Action onClose = null)
     {
         Debug.Log("Day7ADLib.ShowADFront " + aniType);
         if (onClose != null)
-            onClose();
+        {
+            MonoBehaviour ad = new GameObject("Day7ADFront").AddComponent<MonoBehaviour>();
+            ad.StartCoroutine(Close(ad, onClose));
+        }
+    }
+
+    static IEnumerator Close(MonoBehaviour ad, Action onClose)
+    {
+        yield return null;
+        UnityEngine.Object.Destroy(ad.gameObject);
+        onClose();
     }
 
     public void ShowADMainIcon() { Debug.Log("Day7ADLib.ShowADMainIcon"); }

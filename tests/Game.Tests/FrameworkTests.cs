@@ -20,15 +20,15 @@ public class FrameworkTests : GameTest
     public void Back_key_closes_the_newest_pop_up_first_then_the_queued_ones_show_in_turn_then_the_end_ad()
     {
         ToMain();
-        Assert.Equal("SpecialEventPopUp_1", Layers);
+        Assert.Equal("RewardGoldPopUp", Layers);
         Tap("MainManager", "couponBtnClick");
         Tap("MainManager", "EventBtnClicked");
-        Assert.Equal("SpecialEventPopUp_1, GoldChargePopUp", Layers);
+        Assert.Equal("RewardGoldPopUp, GoldChargePopUp", Layers);
 
         Back();
-        Assert.Equal("SpecialEventPopUp_1", Layers);
-        Back();
         Assert.Equal("RewardGoldPopUp", Layers);
+        Back();
+        Assert.Equal("SpecialEventPopUp_1", Layers);
         Back();
         Assert.Equal("CouponPopUp", Layers);
         Back();

@@ -36,10 +36,10 @@ public class StartTests : GameTest
     {
         ToMain();
         Assert.Equal(120, Data.Gold);
-        Assert.Equal("SpecialEventPopUp_1", Layers);
-        Close<SpecialEventPopUp_1>();
         Assert.Equal("RewardGoldPopUp", Layers);
         Close<RewardGoldPopUp>();
+        Assert.Equal("SpecialEventPopUp_1", Layers);
+        Close<SpecialEventPopUp_1>();
 
         Tap("MainManager", "soundBtnClick");
         Assert.False(Data.IsSoundOn);
@@ -73,6 +73,8 @@ public class StartTests : GameTest
         ToMain();
         Assert.Equal(120, Data.Gold);
         Assert.False(Data.IsEventCheck);
+        // The new day's reset comes before the front ad closes, so the event pop-up shows.
+        Assert.Equal("RewardGoldPopUp, SpecialEventPopUp_1", CloseAll());
         // "Don't show today" ticked, then a second start on the same server day.
         Data.IsEventCheck = true;
         Restart();

@@ -285,6 +285,7 @@ public class VisitTests : GameTest
     public void Event_marks_and_dont_show_today_are_saved()
     {
         ToMain();
+        Close<RewardGoldPopUp>();
         Assert.Contains("SpecialEventPopUp_1", Layers);
         Tap("SpecialEventPopUp_1", "setCheckbox", "true");
         Open<SpecialEventPopUp>();
