@@ -21,6 +21,10 @@ public class BCScene : MonoBehaviour
 
 	public void AddWaitLayer(BCLayer layer)
 	{
+		if (layer == null)
+		{
+			return;
+		}
 		waitLayers.Add(layer);
 		layer.parentScene = this;
 		nextWaitLayer();

@@ -147,6 +147,9 @@ public class ShopTests : ShopTest
     public void A_package_purchase_success_grants_its_items_wears_the_set_and_hides_its_button()
     {
         ToRoom(0);
+        // Back in the room from the album: no offer opens on this visit.
+        Tap("MyRoomManager", "GoRecordBtnClicked");
+        Tap("baseManager", "backPress");
         Day7InappManager.RaisePurchaseSucceeded(new Day7InappManager.Product { product_id = "package_9999", product_give_cash = 1000 });
         GameHost.Settle();
 
@@ -155,6 +158,7 @@ public class ShopTests : ShopTest
         Assert.Equal("101016", Worn(0, ShopManager.ITEMTYPE.set));
         Assert.False(Room.packageBtn.activeSelf);
         Assert.True(Room.packageBtn2.activeSelf);
+        Assert.Contains(PopUps.GetComponentsInChildren<NoticePopUp>(true), n => n.ment.mentLabel.text == "+1000 골드");
     }
 }
 
