@@ -89,7 +89,7 @@ public class StoryCoverManager : BCScene
 
     readonly string commonPath = "Character/Prefab/StoryCover/";
     readonly string[] datePrefabs = new string[] { "date_jihyunho", "date_kangahun", "date_seojuho", "date_choiseunghyun", "date_jungjisung" };
-    readonly string[] sound = new string[] { "e_episode",  "e_alarm_date" , "e_alarm_competiton" , "e_alarm_spinoff", "e_episode"};
+    readonly string[] sound = new string[] { "e_episode", "e_alarm_competiton", "e_alarm_date", "e_alarm_date", "e_alarm_spinoff", "e_episode"};
 
     private StoryCoverData CoverData = new StoryCoverData();
 

@@ -126,6 +126,7 @@ public class VisitTests : GameTest
         ToDate(1);
 
         Tap("DateManager", "NmDateClick");
+        Assert.Equal("e_alarm_date", AudioController.GetCurrentMusic().audioID);
         PlayStory();
         Close<RewardLikePopUp>();
         // The tap after the reward leaves the story.
