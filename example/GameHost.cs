@@ -59,6 +59,8 @@ public static class GameHost
         Engine.Setup<MasterPopUpManager>(m =>
         {
             m.GoldBar = Part<GoldBar>(m, "GoldBar", m.GoldBar).gameObject;
+            // The top bar's share panel with its follow links.
+            m.Share = Part<ShareManager>(m, "Share", m.Share).gameObject;
             // The title text shows and hides with the title bar.
             m.titleTxt.transform.parent = m.title.transform;
         });
@@ -73,7 +75,13 @@ public static class GameHost
             p.checkSprite = new[] { new Sprite { name = "check_off" }, new Sprite { name = "check_on" } };
             p.startSprite = new[] { new Sprite { name = "start_off" }, new Sprite { name = "start_on" } };
         });
-        Engine.Setup<MainManager>(m => m.soundBtn.gameObject.AddComponent<UIButton>());
+        Engine.Setup<MainManager>(m =>
+        {
+            m.soundBtn.gameObject.AddComponent<UIButton>();
+            // The start and record buttons' captions come from the language files.
+            Child(m, "startLabel", typeof(UILabel), typeof(TransLanguageNGUI)).GetComponent<TransLanguageNGUI>().TextKey = "title_start";
+            Child(m, "recordLabel", typeof(UILabel), typeof(TransLanguageNGUI)).GetComponent<TransLanguageNGUI>().TextKey = "title_record";
+        });
         Engine.Setup<MyRoomManager>(m =>
         {
             // Only the scene root; the shops' own placeholder rooms are dropped below.
@@ -115,6 +123,9 @@ public static class GameHost
             d.obj = Link(d.obj, o);
             o.Dialogue = Link(o.Dialogue, d);
             o.ph_Alarm.obj = Link(o.ph_Alarm.obj, o);
+            // The phone and the illustration are hidden until a row opens them.
+            o.phone.gameObject.SetActive(false);
+            o.illust.gameObject.SetActive(false);
         });
         Engine.Setup<StoryCharacter>(c => c.Positions = Parts<Transform>(c, "Position", 3));
         Engine.Setup<Choice>(c =>
@@ -161,9 +172,14 @@ public static class GameHost
         });
         Engine.Setup<Character>(c =>
         {
-            // One sprite per PART; the heroine and the boys are dressed by the shop.
+            // One sprite per PART; the heroine and the boys are dressed by the shop. A boy's parts
+            // start with a default sprite each.
             Type part = c.GetType().GetNestedType("PART");
             c.parts = (part == null ? new string[0] : Enum.GetNames(part)).Select(n => Part<UI2DSprite>(c, n)).ToArray();
+            foreach (UI2DSprite s in c is HeroineCharacter ? new UI2DSprite[0] : c.parts)
+            {
+                s.sprite2D = new Sprite { name = s.name };
+            }
             int idx = Array.IndexOf(DataTable.chPrefabName, c.name);
             if (idx >= 0 && idx < DataTable.EquipableCharCount)
             {
@@ -177,15 +193,16 @@ public static class GameHost
         Engine.Setup<LikeCheckPopUp>(p => p.likeLabel = Parts<UILabel>(p, "likeLabel", DataTable.EndingConditionP.Length));
         Engine.Setup<SpecialEventPopUp>(p => p.marks = Objects(p, "mark", 3));
         Engine.Setup<SNSImageShare>(s => s.rewardLabel = Parts<UILabel>(s, "rewardLabel", 1));
-        // The share card's screenshot camera; its collider gives the capture size.
+        // The share card's screenshot camera; its collider gives the capture size, the screen's.
         Engine.Setup<screenShot>(s =>
         {
-            s.gameObject.AddComponent<BoxCollider>();
+            s.gameObject.AddComponent<BoxCollider>().size = new Vector3(720, 1280, 0);
             s.gameObject.AddComponent<Camera>();
         });
         Engine.Setup<ShareManager>(s =>
         {
             s.goBtns = Parts<UILabel>(s, "goBtn", 4).Select(l => l.gameObject).ToArray();
+            s.nReward = 50;
             foreach (GameObject b in s.goBtns)
             {
                 Child(b.transform, "Sprite");
@@ -355,6 +372,12 @@ public static class GameHost
         if (type == typeof(string))
         {
             return text;
+        }
+        if (typeof(UnityEngine.Object).IsAssignableFrom(type))
+        {
+            // A live object by its name, or its component of that type.
+            GameObject g = GameObject.Find(text) ?? throw new ArgumentException("no live object " + text);
+            return type == typeof(GameObject) ? g : g.GetComponent(type);
         }
         return type.IsEnum ? Enum.Parse(type, text, true) : System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }

@@ -266,14 +266,13 @@ public class VisitTests : GameTest
     [Fact]
     public void Follow_link_pays_its_gold_once_when_the_player_comes_back()
     {
-        ToMain();
-        ShareManager share = Open<ShareManager>();
-        share.nReward = 50; // the prefab's reward
+        ToMyRoom();
+        ShareManager share = Live<ShareManager>();
         int gold = Data.Gold;
 
         for (int i = 0; i < 2; i++)
         {
-            share.DoOnClickSharebtn(share.goBtns[2]);
+            Tap("ShareManager", "DoOnClickSharebtn", "goBtn2");
             Tap("ShareManager", "OnApplicationPause", "false");
         }
 
