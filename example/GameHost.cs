@@ -176,9 +176,12 @@ public static class GameHost
             // start with a default sprite each.
             Type part = c.GetType().GetNestedType("PART");
             c.parts = (part == null ? new string[0] : Enum.GetNames(part)).Select(n => Part<UI2DSprite>(c, n)).ToArray();
-            foreach (UI2DSprite s in c is HeroineCharacter ? new UI2DSprite[0] : c.parts)
+            if (!(c is HeroineCharacter))
             {
-                s.sprite2D = new Sprite { name = s.name };
+                foreach (UI2DSprite s in c.parts)
+                {
+                    s.sprite2D = new Sprite { name = s.name };
+                }
             }
             int idx = Array.IndexOf(DataTable.chPrefabName, c.name);
             if (idx >= 0 && idx < DataTable.EquipableCharCount)
