@@ -8,6 +8,7 @@ public class CouponPopUp : BCLayer
     #region UI Override
     void Close()
     {
+        CouponManager.Instance.OnReward -= getReward;
         base.EndLayer();
         GameObject.Destroy(gameObject);
     }
@@ -34,12 +35,15 @@ public class CouponPopUp : BCLayer
         {
             if (Singleton<DataTable>.Instance.CouponID == string.Empty)
             {
-                // Subscribed before CouponCheck so a reply raised during the call is still caught.
+                // Subscribed before CouponCheck so a reply raised during the call is still caught;
+                // removed first so a second tap does not add it twice.
+                CouponManager.Instance.OnReward -= getReward;
                 CouponManager.Instance.OnReward += getReward;
                 CouponManager.Instance.CouponCheck(input);
             }
             else
             {
+                CouponManager.Instance.OnReward -= getReward;
                 CouponManager.Instance.OnReward += getReward;
                 CouponManager.Instance.CouponCheck(input);
             }

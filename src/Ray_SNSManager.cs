@@ -46,6 +46,9 @@ public class Ray_SNSManager : Singleton<Ray_SNSManager>
 
     void OnDisable()
     {
+        AndroidTwitterManager.Instance.OnPostingCompleteAction -= OnTwitterPost;
+        AndroidTwitterManager.Instance.OnAuthCompleteAction -= OnTwitterAuth;
+        SPInstagram.OnPostingCompleteAction -= OnInstagramPost;
     }
 
     public void TwitterInit()

@@ -32,7 +32,7 @@ public class DataServerEvent
 
 public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
 {
-    // Each check is answered once: the listeners are dropped after the answer. An unknown or used code answers an empty array.
+    // An unknown or used code answers an empty array.
     public event Action<CouponServerData.Reward[]> OnReward;
 
     public void CouponCheck(string code)
@@ -44,10 +44,8 @@ public class CouponManager : SA.Common.Pattern.Singleton<CouponManager>
         else
             ServerFiles.MarkGiven("coupons_used.txt", code);
         Debug.Log("CouponCheck " + code + ": " + rewards.Length + " reward(s)");
-        Action<CouponServerData.Reward[]> handler = OnReward;
-        OnReward = null;
-        if (handler != null)
-            handler(rewards);
+        if (OnReward != null)
+            OnReward(rewards);
     }
 }
 

@@ -146,9 +146,11 @@ public class VisitTests : GameTest
         ToMain();
         int gold = Data.Gold;
 
-        foreach (string code in new[] { "GOLD100", "DRESS500001", "PACKAGE101016" })
+        foreach (string code in new[] { "DRESS500001", "GOLD100", "PACKAGE101016" })
         {
+            // A wrong code first: neither that tap nor the closed pop-up before pays the next code twice.
             Tap("MainManager", "couponBtnClick");
+            Tap("CouponPopUp", "okBtnClicked", "NOSUCHCODE");
             Tap("CouponPopUp", "okBtnClicked", code);
             Tap("CouponPopUp", "OnCloseAniEnd");
         }
@@ -204,6 +206,10 @@ public class VisitTests : GameTest
         Download();
         Tap("MainManager", "RecordBtnClicked");
         int gold = Data.Gold;
+        // Hidden and shown again, the SNS manager still reports each post once.
+        GameObject sns = Singleton<Ray_SNSManager>.Instance.gameObject;
+        sns.SetActive(false);
+        sns.SetActive(true);
 
         Tap("RecordManager", "SpecialDateClick");
         Tap("SNSImageShare", "twitBtnClicked");
