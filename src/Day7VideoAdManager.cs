@@ -77,7 +77,9 @@ public class Day7VideoAdManager : Singleton<Day7VideoAdManager> {
 	public void ShowVideoAd()
 	{
         // Restarting stops repeated taps from stacking pollers. CheckVideoAd polls every frame
-        // until an ad is loaded, with no timeout.
+        // until an ad is loaded, with no timeout, so a load that failed is asked for again here.
+		if (!mRewardBasedVideo.IsLoaded ())
+			this.LoadRewardBasedVideo ();
         StopCoroutine ("CheckVideoAd");
 		StartCoroutine ("CheckVideoAd");
 	}

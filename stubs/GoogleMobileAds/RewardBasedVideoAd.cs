@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a loaded video, when shown, reports opening,
-// started, rewarded and closed at once, as if watched to the end.
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api): a load fails with no network; a loaded video, when
+// shown, reports opening, started, rewarded and closed at once, as if watched to the end.
 using System;
 using UnityEngine;
 
@@ -32,18 +32,24 @@ namespace GoogleMobileAds.Api
         public static readonly RewardBasedVideoAd Instance = new RewardBasedVideoAd();
 
         public event EventHandler<EventArgs> OnAdLoaded;
-        // A load never fails and no ad is clicked, so these two are never raised.
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
         public event EventHandler<EventArgs> OnAdClosed;
+        // No ad is clicked, so this is never raised.
         public event EventHandler<EventArgs> OnAdLeavingApplication { add { } remove { } }
 
         bool loaded;
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
+            if (Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                if (OnAdFailedToLoad != null)
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Network Error" });
+                return;
+            }
             loaded = true;
             if (OnAdLoaded != null)
                 OnAdLoaded(this, EventArgs.Empty);

@@ -224,6 +224,8 @@ public class ShopGoldTests : ShopTest
         Tap("GoldBar", "chargeBtnClick");
         for (int i = 0; i < 2; i++)
         {
+            // The first video closes offline, so the next one's load fails until the tap asks again.
+            Engine.Offline = i == 0;
             Tap("GoldChargePopUp", "videoBtnClick");
             Engine.Run(1.5f);
         }
