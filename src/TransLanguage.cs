@@ -22,6 +22,8 @@ public class TransLanguage : MonoBehaviour
 	void Awake()
 	{
 		textLabel = GetComponent<Text>();
+		// Language starts at the default global language, so OnEnable alone would skip the first one.
+		setLanguage(Singleton<TransLanguageManager>.Instance.GlobalLanguage);
 	}
 
 	/// <summary>

@@ -42,6 +42,14 @@ namespace SaveDataType
 
 		private void save(int row, int col)
 		{
+			// A cleared cell takes its entry out of the cached list instead of adding it.
+			if (!_data[row, col])
+			{
+				string entry = row + "_" + col;
+				trueList = string.Join("*", Array.FindAll(trueList.Split('*'), item => item != entry));
+				MD5Prefs.mSetString(_key, trueList);
+				return;
+			}
 			System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 			if (trueList != string.Empty)
 			{

@@ -214,6 +214,8 @@ public class StartTests : GameTest
         Data.EndingState = MyRoomManager.EndingState.Select;
         Data.LikePoint.addPoint(2, 40);
         Data.AlbumUnLock[1, 2] = true;
+        Data.AlbumUnLock[0, 1] = true;
+        Data.AlbumUnLock[0, 1] = false;
         Data.ItemBuyList.addItem("101016");
 
         Restart();
@@ -222,7 +224,7 @@ public class StartTests : GameTest
         Assert.Equal((250, false, false, "Kim", 7), (Data.Gold, Data.IsSoundOn, Data.IsNewGame, Data.LastName, Data.Episode));
         Assert.Equal(MyRoomManager.EndingState.Select, Data.EndingState);
         Assert.Equal(40, Data.LikePoint[2] - Data.LikePoint[1]);
-        Assert.True(Data.AlbumUnLock[1, 2]);
+        Assert.Equal((true, false), (Data.AlbumUnLock[1, 2], Data.AlbumUnLock[0, 1]));
         Assert.True(Data.ItemBuyList.ContainsItem("101016"));
         Assert.DoesNotContain("Kim", File.ReadAllText(Path.Combine(prefs, "playerprefs.json")));
     }
@@ -231,6 +233,7 @@ public class StartTests : GameTest
     public void Language_components_apply_the_global_languages_text_font_and_image()
     {
         GameObject g = new GameObject("title");
+        g.SetActive(false);
         UILabel label = g.AddComponent<UILabel>();
         UnityEngine.UI.Text text = g.AddComponent<UnityEngine.UI.Text>();
         UI2DSprite sprite = g.AddComponent<UI2DSprite>();
@@ -239,8 +242,9 @@ public class StartTests : GameTest
         trans.TextKey = "title_record";
         trans.font = Enumerable.Range(0, 5).Select(i => new Font()).ToArray();
         g.AddComponent<TransImageNGUI>().image = Enumerable.Range(0, 5).Select(i => new Sprite { name = "title_" + i }).ToArray();
+        g.SetActive(true);
         Engine.Frame();
-        Assert.Equal(("게임 시작", "title_0"), (label.text, sprite.sprite2D.name));
+        Assert.Equal(("게임 시작", "생활기록부", "title_0"), (label.text, text.text, sprite.sprite2D.name));
 
         Singleton<TransLanguageManager>.Instance.GlobalLanguage = TransLanguageManager.LanguageType.ENG;
 
