@@ -41,7 +41,7 @@ public class Boy1Character : Character
                 Debug.Log(chIdx);
                 // If the couple set is worn, it is reverted first so hair and set are restored
                 // before the accessory goes on.
-                if(Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                if(parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                 {
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
                 }
@@ -59,7 +59,7 @@ public class Boy1Character : Character
             case ShopManager.ITEMTYPE.top:
                 break;
             case ShopManager.ITEMTYPE.set:
-                if(Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                if(parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                 {
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
                 }

@@ -36,7 +36,7 @@ public class Boy2Character : Character
 		case ShopManager.ITEMTYPE.acc:
             // Reverts the couple look before an accessory is worn; needs a set sprite and the
             // couple item in shop data.
-            if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+            if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
             {
                 setDefaultPart(ShopManager.ITEMTYPE.couple);
             }
@@ -54,7 +54,7 @@ public class Boy2Character : Character
 		case ShopManager.ITEMTYPE.top:
 			break;
 		case ShopManager.ITEMTYPE.set:
-            if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+            if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
             {
                 setDefaultPart(ShopManager.ITEMTYPE.couple);
             }

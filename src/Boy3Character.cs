@@ -43,14 +43,14 @@ public class Boy3Character : Character
 			case ShopManager.ITEMTYPE.acc:
                 // Leaving the couple look first resets set to the basic image, so the watch choice
                 // below sees the basic set.
-                if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
                 
                 if (watchImgs.Contains(imgName))
 				{
 					// The watch sprite depends on the set currently worn, so it is chosen after
 					// any couple reset above.
-					if (parts[(int)PART.set].sprite2D.name == basicImgs[(int)PART.set])
+					if (parts[(int)PART.set].sprite2D != null && parts[(int)PART.set].sprite2D.name == basicImgs[(int)PART.set])
 					{
 						parts[(int)PART.acc].sprite2D = bundle.LoadAsset<Sprite>(watchImgs[0] + ".png");
 					}
@@ -76,7 +76,7 @@ public class Boy3Character : Character
 			case ShopManager.ITEMTYPE.set:
                 // Reset from the couple look before the new set loads, so the couple reset cannot
                 // overwrite it.
-                if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
 
                 if (parts[(int)PART.acc].sprite2D != null && watchImgs.Contains(parts[(int)PART.acc].sprite2D.name))

@@ -45,14 +45,14 @@ public class Boy5Character : Character
             case ShopManager.ITEMTYPE.acc:
                 break;
             case ShopManager.ITEMTYPE.hair:
-                // This reads the set name with no null check, so an empty set slot throws here.
-                if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                // An empty set slot, as in a special pose, is not the couple look.
+                if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
 
                 if (hatImgs.Contains(imgName))
                 {
                     // The hat choice follows the set worn after any couple reset above.
-                    if (parts[(int)PART.set].sprite2D.name == hoodImg)
+                    if (parts[(int)PART.set].sprite2D != null && parts[(int)PART.set].sprite2D.name == hoodImg)
                     {
                         parts[(int)PART.hair].sprite2D = bundle.LoadAsset<Sprite>(hatImgs[1] + ".png");
                     }
@@ -73,7 +73,7 @@ public class Boy5Character : Character
             case ShopManager.ITEMTYPE.top:
                 break;
             case ShopManager.ITEMTYPE.set:
-                if (Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
+                if (parts[(int)PART.set].sprite2D != null && Singleton<ShopManager>.Instance.getShopItemData[coupleLookID].equipImg_m == parts[(int)PART.set].sprite2D.name)
                     setDefaultPart(ShopManager.ITEMTYPE.couple);
 
                 if (parts[(int)PART.hair].sprite2D != null && hatImgs.Contains(parts[(int)PART.hair].sprite2D.name))
@@ -112,6 +112,9 @@ public class Boy5Character : Character
                     parts[(int)PART.set].depth = startDepth + 1;
                     parts[(int)PART.face].depth = startDepth + 2;
                     parts[(int)PART.hair].depth = startDepth + 3;
+                    // Hair hidden under the hood comes back with any other set.
+                    if (parts[(int)PART.hair].sprite2D == null)
+                        setDefaultPart(ShopManager.ITEMTYPE.hair);
                 }
                 break;
             case ShopManager.ITEMTYPE.couple:
@@ -142,7 +145,7 @@ public class Boy5Character : Character
                 break;
             case ShopManager.ITEMTYPE.hair:
                 // Hair stays hidden while the hood is worn.
-                if (parts[(int)PART.set].sprite2D.name == hoodImg)
+                if (parts[(int)PART.set].sprite2D != null && parts[(int)PART.set].sprite2D.name == hoodImg)
                 {
                     parts[(int)PART.hair].sprite2D = null;
                 }
