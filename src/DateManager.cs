@@ -55,9 +55,10 @@ public class DateManager : BCScene
 		bundle = GameBundleManager.BundleLogic.getAssetBundle (GameBundleManager.BundleName.character);
 
 		GameObject origin = bundle.LoadAsset<GameObject> ("HeroineCharacter.prefab");
-		// The widget is added to the loaded prefab itself, so every later instance already carries
-		// it.
-		origin.AddComponent<UIWidget>();
+		// The widget is added to the loaded prefab itself, once, so every later instance already
+		// carries it.
+		if (origin.GetComponent<UIWidget>() == null)
+			origin.AddComponent<UIWidget>();
 		Transform hr = ((GameObject)Instantiate(origin)).GetComponent<Transform>();
 
 		hr.parent = left;

@@ -19,8 +19,8 @@ public class OkCancelPopUp : BCLayer {
     EventDelegate.Callback OnClose;
 
     /// <summary>
-    /// Empty strings keep the prefab's default text; a null delegate keeps whatever callback was
-    /// set before.
+    /// Empty strings keep the prefab's default text; a null delegate keeps a callback set earlier
+    /// while this popup is open.
     /// </summary>
     public void setChoicePopUP(string mes,string caution, string okText, string cancelText, EventDelegate.Callback okDel, EventDelegate.Callback cancelDel, bool goldBar = false)
     {
@@ -45,7 +45,7 @@ public class OkCancelPopUp : BCLayer {
         {
             OnOk = okDel;
         }
-        // Ok and Cancel are added on every call, so calling this twice on a reused popup adds
+        // Ok and Cancel are added on every call, so calling this twice before the popup closes adds
         // duplicate handlers.
         okBtn.onClick.Add(new EventDelegate(Ok));
 
@@ -108,8 +108,8 @@ public class OkCancelPopUp : BCLayer {
     }
 
     /// <summary>
-    /// OnClose is cleared after running so a reused popup does not fire it again; only okBtn
-    /// listeners are cleared, so cancelBtn listeners build up.
+    /// The callbacks and button listeners are cleared after running so a reused popup does not
+    /// fire them again.
     /// </summary>
     public void closePopUP()
     {
@@ -119,7 +119,10 @@ public class OkCancelPopUp : BCLayer {
             OnClose();
             OnClose = null;
         }
+        OnOk = null;
+        OnCancel = null;
         okBtn.onClick.Clear();
+        cancelBtn.onClick.Clear();
         if (cautionLabel != null)
         {
             cautionLabel.gameObject.SetActive(false);

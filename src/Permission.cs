@@ -32,7 +32,7 @@ public class Permission : BCScene
 			arg = "jp";
 			break;
 		case SystemLanguage.Thai:
-			arg = "tw";
+			arg = "th";
 			break;
 		}
 		Imagepath = $"Images/privacypolicy/{arg}/";

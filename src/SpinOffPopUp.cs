@@ -60,6 +60,7 @@ public class SpinOffPopUp : BCLayer
 
 	private void Close()
 	{
+		BCSceneManager.Instance.SceneChageEnd-=CloseSceneEnd;
 		base.EndLayer();
 		if(OnClose != null)
 		{

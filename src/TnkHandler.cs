@@ -28,6 +28,8 @@ public class TnkHandler : TnkAd.EventHandler {
 
 		if (point > 0) {
 			if (true == Day7OfferwallAds.Instance.GivePointForUser (point)) {
+				// Kept until TNK confirms the purchase, so the same balance queried again is not paid twice.
+				lastPoint = point;
 				Day7OfferwallAds.Instance.SendRetention ("TNK");
 				// Points are spent with TNK only after the game accepted them.
 				TnkAd.Plugin.Instance.purchaseItem (point, "item01", handlerName);

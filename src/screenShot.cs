@@ -48,6 +48,7 @@ public class screenShot : MonoBehaviour
             byte[] bytes = screenShot.EncodeToPNG();
             string filename = ScreenShotName(resWidth, resHeight);
             System.IO.File.WriteAllBytes(filename, bytes);
+            Destroy(screenShot);
             Debug.Log(string.Format("Took screenshot to: {0}", filename));
             takeHiResShot = false;
 			// Disabled again so this camera only renders on demand.

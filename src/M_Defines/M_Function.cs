@@ -119,12 +119,12 @@ namespace M_Defines
 
 		/// <summary>
 		/// The first name is looked up globally. Any remaining names form a path of direct children
-		/// below it. At least one name is required.
+		/// below it; a missing first object gives null. At least one name is required.
 		/// </summary>
 		public static GameObject FindGameObject(params string[] names){
 			GameObject targetGo = null;
 			targetGo = GameObject.Find(names[0]);
-			if(names.Length > 1){
+			if(names.Length > 1 && targetGo != null){
 
 				List<string> nameList = new List<string>();
 				for(int i = 1 ; i < names.Length ; i++){
@@ -261,7 +261,7 @@ namespace M_Defines
             {
                 PropertyInfo = PropertyInfos[i];
                 // The "name" property is skipped so dest's GameObject keeps its own name.
-                if (!PropertyInfo.CanWrite || !PropertyInfo.CanWrite || PropertyInfo.Name == "name")
+                if (!PropertyInfo.CanWrite || !PropertyInfo.CanRead || PropertyInfo.Name == "name")
                 {
                     continue;
                 }
