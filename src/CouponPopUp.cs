@@ -33,17 +33,16 @@ public class CouponPopUp : BCLayer
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+            // Removed first so a second tap does not add the handler twice.
+            CouponManager.Instance.OnReward -= getReward;
             if (Singleton<DataTable>.Instance.CouponID == string.Empty)
             {
-                // Subscribed before CouponCheck so a reply raised during the call is still caught;
-                // removed first so a second tap does not add it twice.
-                CouponManager.Instance.OnReward -= getReward;
+                // Subscribed before CouponCheck so a reply raised during the call is still caught.
                 CouponManager.Instance.OnReward += getReward;
                 CouponManager.Instance.CouponCheck(input);
             }
             else
             {
-                CouponManager.Instance.OnReward -= getReward;
                 CouponManager.Instance.OnReward += getReward;
                 CouponManager.Instance.CouponCheck(input);
             }
